@@ -8,7 +8,7 @@ namespace CynoTo.Helpers
     /// </summary>
     public interface INavNavigationHelper
     {
-        Task PushAsync<TPage>(UserModel user) where TPage : Page;
+        Task PushAsync<TPage>(UserModel user = null) where TPage : Page;
 
         /// <summary>
         /// Presumably replaces the root rather than pushing, by analogy with ShellNavigationHelper.

@@ -15,7 +15,7 @@ namespace CynoTo.Helpers
         {
             // The name is prefixed with the embedded resource path, so pass only the file part,
             // e.g. "logo.png".
-            ImageSource imageSource = ImageSource.FromResource($"CynoTo.Resources.Images.{imageName}", null);
+            ImageSource imageSource = ImageSource.FromResource($"CynoTo.Resources.Images.{imageName}", typeof(ResourceHelper).Assembly);
 
             if(width == 0 && height == 0)
             {
@@ -54,14 +54,14 @@ namespace CynoTo.Helpers
         /// </summary>
         public static ImageSource GetImageSourceFromResource(string imageName)
         {
-            ImageSource imageSource = ImageSource.FromResource(imageName, null);
+            ImageSource imageSource = ImageSource.FromResource(imageName, typeof(ResourceHelper).Assembly);
 
             return imageSource;  
         }
 
         public static ImageSource GetImageSource(string imageName)
         {
-            ImageSource Source = ImageSource.FromResource(imageName, null);
+            ImageSource Source = ImageSource.FromResource(imageName, typeof(ResourceHelper).Assembly);
 
             return Source;
         }
@@ -87,7 +87,7 @@ namespace CynoTo.Helpers
         /// </summary>
         public static Image GetBackImageFromResource(string imageName)
         {
-            ImageSource imageSource = ImageSource.FromResource($"CynoTo.Resources.Images.{imageName}", null);
+            ImageSource imageSource = ImageSource.FromResource($"CynoTo.Resources.Images.{imageName}", typeof(ResourceHelper).Assembly);
 
             Image image = new Image
             {

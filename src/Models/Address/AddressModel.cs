@@ -17,8 +17,11 @@ namespace CynoTo.Models.Address
         public string City { get; set; }
         public string State { get; set; }
         public string Description { get; set; }
-        public string Latitude { get; set; }
-        public string Longitude { get; set; }
+        public string Complement { get; set; }
+        public string Reference { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public string Formatted { get; set; }
         public bool Selected { get; set; }
         public bool IsEditing { get; set; }
         public bool IsEditingNumber { get; set; }
@@ -46,6 +49,18 @@ namespace CynoTo.Models.Address
             get
             {
                 return $"{Neighborhood} - {City}/{State}";
+            }
+        }
+
+        /// <summary>
+        /// Joins street and number with a comma; a null part becomes empty, so a missing number
+        /// yields "Street, ".
+        /// </summary>
+        public string SimpleAddress
+        {
+            get
+            {
+                return Address + ", " + Number;
             }
         }
 

@@ -1,4 +1,3 @@
-using CynoTo.Assets.Resources;
 using CynoTo.ViewModel.Login;
 
 namespace CynoTo.View.Login;

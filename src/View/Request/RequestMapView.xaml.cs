@@ -1,5 +1,4 @@
 using CommunityToolkit.Maui.Behaviors;
-using CynoTo.ExternalCommunication.APIs.Request;
 using CynoTo.Strings.Request;
 using CynoTo.ViewModel.Request;
 using Microsoft.Maui.Maps;

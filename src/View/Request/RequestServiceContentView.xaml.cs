@@ -1,4 +1,3 @@
-using CynoTo.ExternalCommunication.APIs.Request;
 using CynoTo.View.CustonViews;
 using CynoTo.ViewModel.Request;
 using static System.Net.Mime.MediaTypeNames;
@@ -32,9 +31,11 @@ public partial class RequestServiceContentView : ContentPage
     protected override void OnHandlerChanged()
     {
         base.OnHandlerChanged();
+#if ANDROID
         (webView.Handler.PlatformView as Android.Webkit.WebView).SetDownloadListener(new Platforms.Android.MyDownLoadListener());
         (webView.Handler.PlatformView as Android.Webkit.WebView).Settings.JavaScriptEnabled = true;
         (webView.Handler.PlatformView as Android.Webkit.WebView).Settings.DomStorageEnabled = true;
         (webView.Handler.PlatformView as Android.Webkit.WebView).Settings.SetSupportMultipleWindows(false);
+#endif
     }
 }

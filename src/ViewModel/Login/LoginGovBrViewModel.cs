@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Controls.UserDialogs.Maui;
@@ -63,7 +62,7 @@ public partial class LoginGovBrViewModel : BaseViewModel
             {
                 // The signed-in user is stored as JSON under the User preference key before the
                 // shell is rebuilt.
-                Preferences.Set(User, JsonConvert.SerializeObject(response));
+                Preferences.Set(PreferenceStrings.User, JsonConvert.SerializeObject(response));
 
                 // A new loading dialog is opened here and is not closed within this method. It
                 // spans the switch to the main shell.

@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CynoTo.Helpers;
 using CynoTo.Models.Address;
-using CynoTo.Resources;
 using CynoTo.Services.Address;
 using CynoTo.View.Popups;
 using Microsoft.Extensions.Configuration;

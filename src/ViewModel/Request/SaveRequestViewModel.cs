@@ -5,7 +5,6 @@ using CynoTo.Models.Address;
 using CynoTo.Models.Request;
 using CynoTo.Models.User;
 using CynoTo.Services.Requests;
-using CynoTo.Resources;
 using Microsoft.Maui.Devices;
 using Newtonsoft.Json;
 using CynoTo.ViewModels;

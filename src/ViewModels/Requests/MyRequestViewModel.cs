@@ -1,15 +1,11 @@
-using AlohaKit.Animations;
-using CynoTo.Document;
 using CynoTo.Helpers;
 using CynoTo.Models.Request;
 using CynoTo.Models.User;
-using CynoTo.Repository.Local;
 using CynoTo.Services.Requests;
 using CynoTo.Strings;
 using CynoTo.Strings.Request;
 using CynoTo.Views.Popups;
 using CynoTo.Views.Request;
-using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace CynoTo.Helpers
 {
-    public class FieldValidatorHelper
+    public class FieldValidator
     {
         public int Id { get; set; }
         public bool IsValid { get; set; }

@@ -1,0 +1,12 @@
+namespace CynoTo.Strings.Home
+{
+    /// <summary>
+    /// Greetings of the home page; the user's name and "!" follow them.
+    /// </summary>
+    public static class HomeRequestPageStrings
+    {
+        public const string Morning = "Bom dia, ";
+        public const string Evening = "Boa tarde, ";
+        public const string Night = "Boa noite, ";
+    }
+}
