@@ -2,10 +2,11 @@ using CynoTo.Models.Request;
 using CynoTo.Helpers;
 using CynoTo.Models.Configuration;
 using Newtonsoft.Json;
+using CynoTo.Services.Requests.Interface;
 
 namespace CynoTo.Services.Requests;
 
-public class MyRequestsService : BaseService
+public class MyRequestsService : BaseService, IMyRequestsService
 {
     public MyRequestsService(ConfigurationModel configuration) : base(configuration)
     {
