@@ -64,6 +64,23 @@ public partial class SquaresChannelsViewModel : BaseViewModel
     }
 
     [RelayCommand]
+    public void ItemSelected()
+    {
+        // As in the other channels: the notice first, then the dialer with the chosen square's number.
+        UserDialogs.Instance.Alert(new AlertConfig()
+        {
+            Title = "Telefone",
+            Message = "Você será redirecionado para um aplicativo externo!",
+            OkText = "OK",
+            Action = new Action(() =>
+            {
+                if (PhoneDialer.IsSupported)
+                    PhoneDialer.Default.Open(SelectedItem.phone);
+            })
+        });
+    }
+
+    [RelayCommand]
     public async Task GoBack()
     {
         await ShellNavigationHelper.GoBack();

@@ -1,0 +1,20 @@
+using CynoTo.ViewModel.More;
+
+namespace CynoTo.View.More;
+
+public partial class OthersChannelsView : ContentPage
+{
+    OthersChannelsViewModel vm;
+    public OthersChannelsView(OthersChannelsViewModel vm)
+    {
+        InitializeComponent();
+        this.vm = vm;
+        BindingContext = vm;
+    }
+
+    protected override async void OnNavigatedTo(NavigatedToEventArgs args)
+    {
+        base.OnNavigatedTo(args);
+        await Task.Run(async () => await vm.LoadData());
+    }
+}
