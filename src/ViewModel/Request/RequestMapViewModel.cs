@@ -70,7 +70,7 @@ namespace CynoTo.ViewModel.Request
             {
                 // An address already on the request takes priority over the device location when
                 // the map is centred.
-                Model = requestModel.Address;
+                Model = requestModel.Address ?? Model;
                 bool hasPermission = true;
                 // Permission prompts and the alert run on the UI thread. The lambda cannot return
                 // from LoadMap, so it records the outcome in hasPermission.

@@ -4,6 +4,7 @@ using Controls.UserDialogs.Maui;
 using CynoTo.Helpers;
 using CynoTo.Models.Request;
 using CynoTo.Models.User;
+using CynoTo.Services.Requests;
 using CynoTo.Strings;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Maui.ApplicationModel;
@@ -58,6 +59,8 @@ namespace CynoTo.ViewModels.Request
             try
             {
                 var user = JsonConvert.DeserializeObject<UserModel>(Preferences.Get(PreferenceStrings.User, ""))!;
+                // A request that arrives without its form (the home's preset one) fetches it here.
+                RequestModel.HtmlString ??= (await new RequestFormService(appConfiguration).GetRequestDynamicForm(RequestModel.RequestTypeId, "", true)).HtmlForm;
 
 
                 var anonimo = false;
