@@ -65,6 +65,7 @@ namespace CynoTo.ViewModels
             IsBusy = true;
             UserDialogs.Instance.Loading(GeneralStrings.Loading);
             await ShellNavigationHelper.GoTo("TopRequestView");
+            IsBusy = false;
         }
 
         [RelayCommand]
@@ -137,6 +138,7 @@ namespace CynoTo.ViewModels
                 // back, so the comparison below uses the freshest copy. If the fetch throws, the
                 // check is skipped through the catch.
                 await getVersion();
+                UserDialogs.Instance.HideHud();
                 string configuration = Preferences.Get(PreferenceStrings.Configuration, "");
                 if (!string.IsNullOrEmpty(configuration))
                 {
@@ -171,7 +173,8 @@ namespace CynoTo.ViewModels
                             // Fetches the configuration again and overwrites the stored copy
                             // before the next comparison.
                             await getVersion();
-                            check = checkVersion(stringVersion);
+                            response = JsonConvert.DeserializeObject<AppConfigurationModel>(Preferences.Get(PreferenceStrings.Configuration, ""));
+                            check = checkVersion(Microsoft.Maui.Devices.DeviceInfo.Platform.Equals(Microsoft.Maui.Devices.DevicePlatform.Android) ? response.AndroidVersion : response.IosVersion);
                         }
                     }
                 }
