@@ -11,5 +11,6 @@ namespace CynoTo.Validators
         public const string InvalidPassword = "A senha deve ter no mínimo 6 caracteres.";
         public const string DiferentEmail = "Os e-mails informados não são iguais.";
         public const string DiferentPassword = "As senhas informadas não são iguais.";
+        public const string InvalidPhone = "Telefone inválido. Informe o DDD e o número.";
     }
 }

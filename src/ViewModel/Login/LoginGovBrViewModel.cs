@@ -62,7 +62,7 @@ public partial class LoginGovBrViewModel : BaseViewModel
             {
                 // The signed-in user is stored as JSON under the User preference key before the
                 // shell is rebuilt.
-                Preferences.Set(PreferenceStrings.User, JsonConvert.SerializeObject(response));
+                Preferences.Set(Strings.PreferenceStrings.User, JsonConvert.SerializeObject(response));
 
                 // A new loading dialog is opened here and is not closed within this method. It
                 // spans the switch to the main shell.

@@ -126,8 +126,8 @@ namespace CynoTo.ViewModels.Login
             };
             
             FinishCommand = new Command(async () => await Finish());
-            PolicyCommand = new Command(async () => await NavNavigationHelper.GoForward(new PolicyOfPrivacyPageView(new PolicyOfPrivacyViewModel(connectivity, configuration, false))));
-            TermsOfServiceCommand = new Command(async () => await NavNavigationHelper.GoForward(new TermsOfUsePageView(new TermsOfUseViewModel(connectivity, configuration, false))));
+            PolicyCommand = new Command(async () => await NavNavigationHelper.GoForward(new PolicyOfPrivacyPageView(new PolicyOfPrivacyViewModel(connectivity, configuration, true))));
+            TermsOfServiceCommand = new Command(async () => await NavNavigationHelper.GoForward(new TermsOfUsePageView(new TermsOfUseViewModel(connectivity, configuration, true))));
         }
 
         public async Task Finish()
@@ -157,7 +157,7 @@ namespace CynoTo.ViewModels.Login
 
             if (validators != null && validators.Count() > 0)
             {
-                await AlertHelper.DisplayAlert(AlertStrings.GeneralErrorTitle, ErrorStrings.GeneralServiceError, AlertStrings.DisplayOkButton);
+                await AlertHelper.DisplayAlert(AlertStrings.GeneralErrorTitle, validators.First().ErrorMenssage, AlertStrings.DisplayOkButton);
                 IsBusy = false;
                 IsNotBusy = !IsBusy;
                 return;

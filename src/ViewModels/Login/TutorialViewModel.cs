@@ -124,11 +124,12 @@ namespace CynoTo.ViewModels.Login
         }
 
         /// <summary>
-        /// Both commands only store the Tutorial preference as "true" and do not navigate here.
+        /// Both commands store the Tutorial preference as "true" and open the introduction page.
         /// </summary>
         private async Task NavigateSkip()
         {
             Microsoft.Maui.Storage.Preferences.Set(PreferenceStrings.Tutorial, "true");
+            Application.Current.MainPage = new NavigationPage(Application.Current.Windows[0].Handler.MauiContext.Services.GetRequiredService<View.Login.IntroductionPageView>());
         }
 
         /// <summary>
