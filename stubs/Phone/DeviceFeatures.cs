@@ -22,6 +22,17 @@ static class DeviceFeatures
         Set(typeof(Browser), "SetDefault", new Opener(phone));
         Set(typeof(PhoneDialer), "SetDefault", new Opener(phone));
         Set(typeof(Geolocation), "SetDefault", new NoLocation());
+        DependencyService.RegisterSingleton<Microsoft.Maui.Controls.Internals.IFontNamedSizeService>(new NamedSizes());
+    }
+
+    /// <summary>Named font sizes ("Medium" and the like), as a phone's platform gives them.</summary>
+    sealed class NamedSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+    {
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+        {
+            NamedSize.Micro => 10, NamedSize.Small => 12, NamedSize.Large => 22, NamedSize.Title => 24,
+            NamedSize.Header => 14, NamedSize.Subtitle => 16, NamedSize.Caption => 12, _ => 14,
+        };
     }
 
     static void Set(Type feature, string method, object implementation) =>

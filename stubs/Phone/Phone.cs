@@ -212,6 +212,9 @@ public sealed partial class Phone : IDisposable
             case Item item:
                 item.View.SelectedItem = item.Value;
                 break;
+            case Swipe swipe:
+                swipe.View.Position++;
+                break;
             case TappedSpan span:
                 foreach (var g in span.Span.GestureRecognizers.OfType<TapGestureRecognizer>())
                     SendTapped(g, span.Label);

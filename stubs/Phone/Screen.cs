@@ -16,6 +16,7 @@ public sealed partial class Phone
     readonly ConditionalWeakTable<ItemsView, Dictionary<object, Microsoft.Maui.Controls.View>> itemViews = new();
 
     sealed record Item(SelectableItemsView View, object Value);
+    sealed record Swipe(CarouselView View);
     sealed record TappedSpan(Label Label, Span Span);
 
     /// <summary>The page the user sees (top modal, else the window's page, into Shell and NavigationPage).</summary>
@@ -152,6 +153,16 @@ public sealed partial class Phone
                 Walk(v, depth, text);
         }
 
+        if (view is CarouselView carousel)
+        {
+            // A carousel shows one item at a time; a swipe brings the next.
+            var all = carousel.ItemsSource?.Cast<object>().ToList() ?? new();
+            if (carousel.Position < all.Count)
+                Show(all[carousel.Position], view.ItemTemplate, false);
+            if (carousel.Position < all.Count - 1)
+                text.Append(new string(' ', depth * 2)).Append(Number(new Swipe(carousel))).Append("(deslizar)\n");
+            return;
+        }
         Part((view as StructuredItemsView)?.Header);
         var any = false;
         foreach (var item in view.ItemsSource ?? Array.Empty<object>())
