@@ -14,6 +14,7 @@ public sealed partial class Phone
     readonly List<object> touchables = new();
     readonly List<Element> onScreen = new();
     readonly ConditionalWeakTable<ItemsView, Dictionary<object, Microsoft.Maui.Controls.View>> itemViews = new();
+    readonly ConditionalWeakTable<InputView, object?> focusable = new();
 
     sealed record Item(SelectableItemsView View, object Value);
     sealed record Swipe(CarouselView View);
@@ -59,6 +60,9 @@ public sealed partial class Phone
         if (e is VisualElement { IsVisible: false })
             return;
         onScreen.Add(e);
+        // The app's Focus()/Unfocus() on a field on screen moves the keyboard focus, as on a device.
+        if (e is InputView input && focusable.TryAdd(input, null))
+            input.FocusChangeRequested += (_, a) => { ((IView)input).IsFocused = a.Focus; a.Result = true; };
         var pad = new string(' ', depth * 2);
         var tappable = e is Microsoft.Maui.Controls.View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
         var line = e switch
