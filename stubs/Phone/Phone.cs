@@ -1,7 +1,8 @@
 // Stands in for the phone (host): the UI thread, the platform handlers, the dialogs and the user's hand.
 // Boots the unchanged app (CynoTo.MauiProgram.CreateMauiApp), shows the screen on top as text (Screen.cs)
 // and carries out one input line at a time: "N" tap, "N=text" type, "N!" return key, "back", "wait MS",
-// "map LAT LNG" (pan the map), "js TEXT" (the web page's script posts TEXT).
+// "map LAT LNG" (pan the map), "js TEXT" (the web page's script posts TEXT, empty if none). A web view
+// loads its page when its source is set, and a tapped link is offered to the app before it loads.
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Globalization;
@@ -174,13 +175,13 @@ public sealed partial class Phone : IDisposable
             PanMap(ll[0], ll[1]);
             return;
         }
-        if (words[0] == "js" && words.Length == 2)
+        if (words[0] == "js")
         {
             var web = onScreen.FirstOrDefault(e => e.GetType().GetMethod("SendRawMessage") != null);
             if (web == null)
                 Event("[?] nenhuma página web na tela");
             else
-                web.GetType().GetMethod("SendRawMessage")!.Invoke(web, new object[] { words[1] });
+                web.GetType().GetMethod("SendRawMessage")!.Invoke(web, new object[] { words.Length == 2 ? words[1] : "" });
             return;
         }
         var sep = line.IndexOfAny(new[] { '=', '!' });
@@ -214,6 +215,10 @@ public sealed partial class Phone : IDisposable
                 break;
             case Swipe swipe:
                 swipe.View.Position++;
+                break;
+            case WebLink link:
+                if (!((IWebView)link.View).Navigating(WebNavigationEvent.NewPage, link.Url))
+                    link.View.Source = new UrlWebViewSource { Url = link.Url };
                 break;
             case TappedSpan span:
                 foreach (var g in span.Span.GestureRecognizers.OfType<TapGestureRecognizer>())
@@ -299,6 +304,12 @@ public sealed partial class Phone : IDisposable
             });
         handler.SetMauiContext(context!);
         page.Handler = handler;
+        foreach (var web in page.GetVisualTreeDescendants().OfType<WebView>())
+            web.PropertyChanged += (_, e) =>
+            {
+                if (e.PropertyName == nameof(WebView.Source))
+                    Ui.Dispatch(() => ((IWebView)web).Navigated(WebNavigationEvent.NewPage, (web.Source as UrlWebViewSource)?.Url ?? "about:blank", WebNavigationResult.Success));
+            };
         if (page is Shell shell)
         {
             void Build()
@@ -367,7 +378,7 @@ public sealed partial class Phone : IDisposable
     {
         readonly BlockingCollection<Action> queue = new();
         readonly Thread thread;
-        int busy, httpInFlight;
+        int busy, httpInFlight, leastWorking = int.MaxValue;
         long lastActive;
         public Phone? Phone;
 
@@ -391,8 +402,9 @@ public sealed partial class Phone : IDisposable
         }
 
         /// <summary>
-        /// Waits until, for 100 ms, no UI work was queued or ran, no HTTP request was pending and the process
-        /// used almost no CPU (work on other threads); at least <paramref name="minMs"/>, at most 10 s more.
+        /// Waits until, for 100 ms, no UI work was queued or ran, no HTTP request was pending, no thread-pool work
+        /// was queued or running beyond the least ever seen (a loaded machine may not run it at once) and the
+        /// process used almost no CPU (work on other threads); at least <paramref name="minMs"/>, at most 10 s more.
         /// </summary>
         public void Drain(int minMs = 0)
         {
@@ -406,7 +418,11 @@ public sealed partial class Phone : IDisposable
                 process.Refresh();
                 var used = process.TotalProcessorTime - cpu;
                 cpu += used;
-                if (queue.Count > 0 || busy == 1 || httpInFlight > 0 || Environment.TickCount64 - lastActive < 10 || used.TotalMilliseconds > 3)
+                ThreadPool.GetMaxThreads(out var maxWorkers, out _);
+                ThreadPool.GetAvailableThreads(out var freeWorkers, out _);
+                var working = maxWorkers - freeWorkers;
+                if (queue.Count > 0 || busy == 1 || httpInFlight > 0 || Environment.TickCount64 - lastActive < 10 || used.TotalMilliseconds > 3
+                    || ThreadPool.PendingWorkItemCount > 0 || working > (leastWorking = Math.Min(leastWorking, working)))
                     quietSince = clock.ElapsedMilliseconds;
                 else if (clock.ElapsedMilliseconds - quietSince >= 100 && clock.ElapsedMilliseconds >= minMs)
                     return;

@@ -18,6 +18,7 @@ public sealed partial class Phone
     sealed record Item(SelectableItemsView View, object Value);
     sealed record Swipe(CarouselView View);
     sealed record TappedSpan(Label Label, Span Span);
+    sealed record WebLink(WebView View, string Url);
 
     /// <summary>The page the user sees (top modal, else the window's page, into Shell and NavigationPage).</summary>
     public Page? Page => Ui.InvokeAsync(TopPage).Result;
@@ -84,6 +85,9 @@ public sealed partial class Phone
             if (e is Label { FormattedText: not null } label)
                 foreach (var span in label.FormattedText.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     text.Append(pad).Append(Number(new TappedSpan(label, span))).Append(span.Text).Append('\n');
+            if (e is WebView { Source: HtmlWebViewSource { Html: not null } html } web)
+                foreach (Match m in Regex.Matches(html.Html, "<a [^>]*href=['\"]([^'\"]*)['\"][^>]*>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+                    text.Append(pad).Append(Number(new WebLink(web, m.Groups[1].Value))).Append($"(link) {Regex.Replace(m.Groups[2].Value, "<[^>]*>", "")}\n");
             return;
         }
         if (e is ItemsView items)
