@@ -1,7 +1,7 @@
 // Stands in for the phone (host): the UI thread, the platform handlers, the dialogs and the user's hand.
 // Boots the unchanged app (CynoTo.MauiProgram.CreateMauiApp), shows the screen on top as text (Screen.cs)
 // and carries out one input line at a time: "N" tap, "N=text" type, "N!" return key, "back", "wait MS",
-// "map LAT LNG" (pan the map), "js TEXT" (the web page's script posts TEXT).
+// "map LAT LNG" (pan the map), "js TEXT" (the web page's script posts TEXT), "scroll" (lists to their end).
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Globalization;
@@ -165,6 +165,13 @@ public sealed partial class Phone : IDisposable
                 else
                     Event("[o app foi para o fundo]");
             }
+            return;
+        }
+        if (line == "scroll")
+        {
+            // The lists on the screen are scrolled to their end: the platform tells each its last items are in view.
+            foreach (var list in onScreen.OfType<ItemsView>().Where(v => v.RemainingItemsThreshold >= 0).ToList())
+                list.SendRemainingItemsThresholdReached();
             return;
         }
         var words = line.Split(' ', 2);
@@ -391,7 +398,7 @@ public sealed partial class Phone : IDisposable
         }
 
         /// <summary>
-        /// Waits until, for 100 ms, no UI work was queued or ran, no HTTP request was pending and the process
+        /// Waits until, for 100 ms, no UI work was queued or ran, no HTTP request or thread-pool work was pending and the process
         /// used almost no CPU (work on other threads); at least <paramref name="minMs"/>, at most 10 s more.
         /// </summary>
         public void Drain(int minMs = 0)
@@ -406,7 +413,7 @@ public sealed partial class Phone : IDisposable
                 process.Refresh();
                 var used = process.TotalProcessorTime - cpu;
                 cpu += used;
-                if (queue.Count > 0 || busy == 1 || httpInFlight > 0 || Environment.TickCount64 - lastActive < 10 || used.TotalMilliseconds > 3)
+                if (queue.Count > 0 || busy == 1 || httpInFlight > 0 || ThreadPool.PendingWorkItemCount > 0 || Environment.TickCount64 - lastActive < 10 || used.TotalMilliseconds > 3)
                     quietSince = clock.ElapsedMilliseconds;
                 else if (clock.ElapsedMilliseconds - quietSince >= 100 && clock.ElapsedMilliseconds >= minMs)
                     return;
