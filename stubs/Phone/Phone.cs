@@ -1,7 +1,8 @@
 // Stands in for the phone (host): the UI thread, the platform handlers, the dialogs and the user's hand.
 // Boots the unchanged app (CynoTo.MauiProgram.CreateMauiApp), shows the screen on top as text (Screen.cs)
 // and carries out one input line at a time: "N" tap, "N=text" type, "N!" return key, "back", "wait MS",
-// "map LAT LNG" (pan the map), "js TEXT" (the web page's script posts TEXT, empty if none). A web view
+// "map LAT LNG" (pan the map), "js TEXT" (the web page's script posts TEXT, empty if none), "scroll"
+// (lists to their end). A web view
 // loads its page when its source is set, and a tapped link is offered to the app before it loads.
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -166,6 +167,13 @@ public sealed partial class Phone : IDisposable
                 else
                     Event("[o app foi para o fundo]");
             }
+            return;
+        }
+        if (line == "scroll")
+        {
+            // The lists on the screen are scrolled to their end: the platform tells each its last items are in view.
+            foreach (var list in onScreen.OfType<ItemsView>().Where(v => v.RemainingItemsThreshold >= 0).ToList())
+                list.SendRemainingItemsThresholdReached();
             return;
         }
         var words = line.Split(' ', 2);
