@@ -2,8 +2,8 @@
 // Boots the unchanged app (CynoTo.MauiProgram.CreateMauiApp), shows the screen on top as text (Screen.cs)
 // and carries out one input line at a time: "N" tap, "N=text" type, "N!" return key, "back", "wait MS",
 // "map LAT LNG" (pan the map), "js TEXT" (the web page's script posts TEXT, empty if none), "scroll"
-// (lists to their end). A web view
-// loads its page when its source is set, and a tapped link is offered to the app before it loads.
+// (lists to their end). A web view loads its page when its source is set, and a tapped link is offered
+// to the app before it loads.
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Globalization;
