@@ -184,8 +184,9 @@ public static class CityServer
                 {
                     Id = d.Requests.Select(x => x.Id).DefaultIfEmpty(1000).Max() + 1, TypeId = type.Id, IdUser = r.IdUser > 0 ? r.IdUser : null,
                     Status = "ABERTA", Start = DateTime.Now, Description = r.Description, Address = type.HasMap ? r.Address : null,
-                    FormResult = r.RequestFormUrlResult, Attachments = files
+                    FormResult = r.RequestFormUrlResult
                 };
+                foreach (var f in files) req.Attachments[f] = req.Start;
                 req.History.Add(new Event { Date = req.Start, Text = "Solicitação aberta" });
                 d.Requests.Add(req);
                 return Results.Text(req.Id.ToString());
@@ -215,14 +216,15 @@ public static class CityServer
                 if (r == null) return Fail(400, "Solicitação não encontrada.");
                 if (r.IdUser != null && UserOf(d, http) != r.IdUser) return Fail(401, "Sessão inválida.");
                 var html = (string.IsNullOrEmpty(r.FormResult) ? "" : $"<h4>Formulário</h4><p>{WebUtility.HtmlEncode(r.FormResult)}</p>")
-                    + (r.Attachments.Count == 0 ? "" : $"<h4>Anexos</h4><ul>{string.Concat(r.Attachments.Select(a => $"<li>{WebUtility.HtmlEncode(a)}</li>"))}</ul>");
+                    + (r.Attachments.Count == 0 ? "" : $"<h4>Anexos</h4><ul>{string.Concat(r.Attachments.Keys.Select(a => $"<li>{WebUtility.HtmlEncode(a)}</li>"))}</ul>");
                 return Results.Json(new
                 {
                     IdRequest = r.Id, Name = TypeName(d, r), r.Status, StartDate = r.Start, r.Description,
                     PesquisaSatisfacao = r.Status == "FINALIZADA" ? string.Format(d.SurveyLink, r.Id) : null,
                     Historic = string.Join("\n", r.History.Select(h => $"{h.Date:dd/MM/yyyy HH:mm} - {h.Text}")),
                     Endereco = r.Address == null ? "" : $"{r.Address.Address}, {r.Address.Number} - {r.Address.Neighborhood}",
-                    IsCancel = IsOpen(r) && r.IdUser != null && r.IdUser == idUsuario, StringHtml = html, IsAnnon = r.IdUser == null
+                    IsCancel = IsOpen(r) && r.IdUser != null && r.IdUser == idUsuario, StringHtml = html, IsAnnon = r.IdUser == null,
+                    Anexos = r.Attachments
                 });
             }
         });
@@ -252,8 +254,9 @@ public static class CityServer
                 var files = c.AttachmentList?.Where(a => !string.IsNullOrEmpty(a)).ToList() ?? [];
                 if (files.Any(a => !d.Files.Contains(a))) return Fail(400, "anexo.invalido");
                 if (string.IsNullOrWhiteSpace(c.Description) && files.Count == 0) return Fail(400, "descricao.obrigatoria");
-                r.Attachments.AddRange(files);
-                r.History.Add(new Event { Date = DateTime.Now, Text = $"Complemento do cidadão: {c.Description}" + (files.Count > 0 ? $" ({files.Count} anexo(s))" : "") });
+                var now = DateTime.Now;
+                foreach (var f in files) r.Attachments[f] = now;
+                r.History.Add(new Event { Date = now, Text = $"Complemento do cidadão: {c.Description}" + (files.Count > 0 ? $" ({files.Count} anexo(s))" : "") });
                 return Results.Ok();
             }
         });
@@ -488,7 +491,8 @@ public class Req
     public string? Description { get; set; }
     public Addr? Address { get; set; }
     public string? FormResult { get; set; }
-    public List<string> Attachments { get; set; } = [];
+    /// <summary>Each attachment's file name and when it was sent.</summary>
+    public Dictionary<string, DateTime> Attachments { get; set; } = [];
     public List<Event> History { get; set; } = [];
 }
 public class Addr

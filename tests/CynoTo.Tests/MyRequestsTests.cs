@@ -166,7 +166,7 @@ public class MyRequestsTests(ServerFixture server) : AppTest(server)
         Assert.Contains("Complemento enviado com sucesso!", Tap("Enviar"));
         var stored = Stored(id);
         Assert.Equal("Complemento do cidadão: Portão azul (1 anexo(s))", stored.History.Last().Text);
-        Assert.Equal("foto do portão", File.ReadAllText(Path.Combine(server.Data.FileFolder, Assert.Single(stored.Attachments))));
+        Assert.Equal("foto do portão", File.ReadAllText(Path.Combine(server.Data.FileFolder, Assert.Single(stored.Attachments.Keys))));
 
         Assert.Contains("Complemento do cidadão: Portão azul", Tap("Ver solicitação"));
         Tap("Complementar");
@@ -199,12 +199,18 @@ public class MyRequestsTests(ServerFixture server) : AppTest(server)
     [Fact]
     public void AnnexListIsReachableFromDetails()
     {
-        var id = Save("ABERTA");
+        var id = Save("ABERTA", r =>
+        {
+            r.Attachments["buraco.png"] = new DateTime(2026, 3, 4, 9, 5, 0);
+            r.Attachments["complemento.pdf"] = new DateTime(2026, 3, 6, 18, 30, 0);
+        });
         OpenList();
         Select(id);
         var screen = Tap("Anexos");
         Assert.Equal("AnnexRequestPageView", phone.Page.GetType().Name);
-        Assert.Contains("Carro_Abandonado.png", screen);
+        Assert.Contains("04/03/2026 ás 09h05\n  buraco.png\n", screen);
+        Assert.Contains("06/03/2026 ás 18h30\n  complemento.pdf\n", screen);
+        Assert.DoesNotContain("Carro_Abandonado.png", screen);
     }
 
     [Theory]

@@ -127,8 +127,8 @@ public class NewRequestTests(ServerFixture server) : AppTest(server), IDisposabl
         lock (server.Data) saved = server.Data.Requests.Single(r => r.Id == protocol);
         Assert.Equal((9602, 1, "Entulho na frente da escola", "{\"relato\":\"caçamba cheia\"}"), (saved.TypeId, saved.IdUser, saved.Description, saved.FormResult));
         Assert.Equal(("Praça da Matriz", "10", "01010-100"), (saved.Address.Address, saved.Address.Number, saved.Address.ZipCode));
-        Assert.EndsWith(".pdf", Assert.Single(saved.Attachments));
-        Assert.Contains(saved.Attachments[0], server.Data.Files);
+        Assert.EndsWith(".pdf", Assert.Single(saved.Attachments.Keys));
+        Assert.Contains(saved.Attachments.Keys.Single(), server.Data.Files);
         Assert.Contains("== Início ==", Tap("Voltar ao início"));
     }
 

@@ -29,6 +29,8 @@ namespace CynoTo.Models.Request
         public string endereco { get; set; }
         public bool isCancel { get; set; }
         public string stringHtml { get; set; }
+        /// <summary>Each attachment's file name and when it was sent.</summary>
+        public Dictionary<string, DateTime> anexos { get; set; }
 
         /// <summary>
         /// The number of progress steps shown: 3 while open or in progress, 4 once finished or

@@ -16,7 +16,7 @@ public partial class AnnexRequestViewModel : BaseViewModel, IQueryAttributable
     public Command SelectedRequestCommand { get; set; }
     [ObservableProperty] private ImageSource urlImage;
     [ObservableProperty] private Image iconEye;
-    public List<AnnexModel> AnnexList { get; set; }
+    [ObservableProperty] private List<AnnexModel> annexList;
     private AnnexModel _selectedItem;
     /// <summary>
     /// Setting a value raises the change notification and then sets the property back to null. This
@@ -41,18 +41,17 @@ public partial class AnnexRequestViewModel : BaseViewModel, IQueryAttributable
         GoBackCommand = new Command(async () => await ShellNavigationHelper.GoBack());
         IconEye = ResourceHelper.GetImageFromResource("Logo", 20, 20);
 
-        // A fixed sample list of attachments; the query attributes are not used to build it.
-        AnnexList = new List<AnnexModel>()
-            {
-                new AnnexModel { Title = "25/05/2019 ás 18h00", TipoAnexo = "Carro_Abandonado.png", Image = ResourceHelper.GetImageSource("paperclip"), ImageEye = ResourceHelper.GetImageSource("eye") },
-                new AnnexModel { Title = "21/05/2019 ás 19h00", TipoAnexo = "Buraco_Na_Via.png", Image = ResourceHelper.GetImageSource("paperclip"), ImageEye = ResourceHelper.GetImageSource("eye") },
-            };
-
         // Hides the loading dialog the caller showed before navigating to this page.
         UserDialogs.Instance.HideHud();
     }
 
+    /// <summary>
+    /// Lists the attachments of the request passed under "RequestDetails", sent with it and with
+    /// each complement.
+    /// </summary>
     public void ApplyQueryAttributes(IDictionary<string, object> query)
     {
+        var request = (RequestDetailsModel)query["RequestDetails"];
+        AnnexList = request.anexos.Select(a => new AnnexModel { Title = a.Value.ToString("dd/MM/yyyy 'ás' HH'h'mm"), TipoAnexo = a.Key, Image = ResourceHelper.GetImageSource("paperclip"), ImageEye = ResourceHelper.GetImageSource("eye") }).ToList();
     }
 }

@@ -24,6 +24,6 @@ public partial class RequestDetails : ContentPage
 
     async void OnAnnexClicked(object sender, EventArgs e)
     {
-        await ShellNavigationHelper.GoTo("AnnexRequestPageView");
+        await ShellNavigationHelper.GoTo("AnnexRequestPageView", new Dictionary<string, object> { { "RequestDetails", vm.RequestDetailsModel } });
     }
 }
