@@ -37,7 +37,7 @@ namespace CynoTo.Behaviors
 
             if (oldText.Length > 0)
             {
-                if (!Regex.IsMatch(newText, digitRegex))
+                if (!Regex.IsMatch(newText, digitRegex, RegexOptions.IgnoreCase))
                 {
                     AlertHelper.DisplayAlert("Atenção", "O e-mail digitado não é válido", "OK");
                     // Refocuses so the user stays on the field until the e-mail matches.

@@ -27,8 +27,8 @@ namespace CynoTo.Behaviors
 
             if (entry != null)
             {
-                // Empty text matches, so clearing the field is allowed.
-                if (!Regex.IsMatch(e.NewTextValue, @"^[\d\/]*$"))
+                // Empty or null text matches, so clearing the field is allowed.
+                if (!Regex.IsMatch(e.NewTextValue ?? string.Empty, @"^[\d\/]*$"))
                 {
                     entry.Text = e.OldTextValue;                    
                 }               

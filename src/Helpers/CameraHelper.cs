@@ -52,7 +52,7 @@ namespace CynoTo.Helpers
                     // gone; a repeated file name overwrites the earlier copy.
                     string localFilePath = Path.Combine(FileSystem.CacheDirectory, photo.FileName);
                     using Stream sourceStream = await photo.OpenReadAsync();
-                    using FileStream localFileStream = File.OpenWrite(localFilePath);
+                    using FileStream localFileStream = File.Create(localFilePath);
                     await sourceStream.CopyToAsync(localFileStream);
 
                     return localFilePath;

@@ -105,7 +105,7 @@ namespace CynoTo.ViewModels
             requestModel.RequestTypeName = "Denúncia de violência contra mulher";
             requestModel.RequestTypeId = 4161;
             requestModel.HasDynamicForm = true;
-            requestModel.Address = new AddressModel() { Latitude = -43, Longitude = -23 };
+            requestModel.Address = new AddressModel() { Latitude = -23, Longitude = -43 };
             // This writes the backing field, so the generated User property raises no change
             // notification here.
             user = JsonConvert.DeserializeObject<UserModel>(Preferences.Get(PreferenceStrings.User, ""));

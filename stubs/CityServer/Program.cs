@@ -263,7 +263,7 @@ public static class CityServer
         #endregion
 
         #region Addresses
-        // The app formats doubles with its own culture, so "-23,5" is read like "-23.5".
+        // Coordinates come with a dot as the decimal separator, such as "-23.5".
         app.MapGet("/api/enderecos/coordenadas", (string? lat, string? lng) =>
         {
             if (Num(lat) is not double la || Num(lng) is not double lo) return Fail(400, "coordenadas.invalidas");
@@ -327,7 +327,7 @@ public static class CityServer
     /// <summary>Lower case without accents, one character for one, so indexes stay valid.</summary>
     static string Fold(string s) => new(s.ToLowerInvariant().Select(c => c.ToString().Normalize(NormalizationForm.FormD)[0]).ToArray());
 
-    static double? Num(string? s) => double.TryParse(s?.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : null;
+    static double? Num(string? s) => double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : null;
 
     /// <summary>The two check digits of a CPF; eleven equal digits are refused too.</summary>
     static bool CpfValid(string cpf)

@@ -113,6 +113,7 @@ public class AccountTests(ServerFixture server) : AppTest(server)
     [Theory]
     [InlineData("39053344705", "390.533.447-05")]
     [InlineData("maria.silva@vilamodelo.example", "maria.silva@vilamodelo.example")]
+    [InlineData("Maria.Silva@VilaModelo.example", "Maria.Silva@VilaModelo.example")]
     public void LoginStoresTheUserAndOpensTheHomeShell(string document, string shown)
     {
         Boot(PastTutorial);

@@ -67,5 +67,8 @@ public abstract class AppTest : IDisposable
 
     protected string Do(string line) => phone.Do(line);
 
+    /// <summary>The loading HUD's text, or null when none is on screen.</summary>
+    protected static string Hud => ((Controls.UserDialogs.Maui.UserDialogsImplementation)Controls.UserDialogs.Maui.UserDialogs.Instance).HudMessage;
+
     public void Dispose() => phone?.Dispose();
 }

@@ -24,6 +24,7 @@ public class HomeTests(ServerFixture server) : AppTest(server)
         var config = server.Data.AppConfiguration;
         var current = config.AndroidVersion;
         Assert.DoesNotContain("diálogo", BootSignedIn());
+        Assert.Null(Hud);
         try
         {
             config.AndroidVersion = "1.1";
@@ -64,7 +65,7 @@ public class HomeTests(ServerFixture server) : AppTest(server)
     {
         BootSignedIn();
         foreach (var (button, page) in new[] { ("Nova solicitação", "TopRequestView"), ("Minhas solicitações", "MyRequestView"),
-            ("Todos os serviços", "MultiRequestView"), ("Perfil", "ProfileView"), ("Mais", "MoreHomePageView") })
+            ("Todos os serviços", "MultiRequestView"), ("Perfil", "ProfileView"), ("Mais", "MoreHomePageView"), ("Nova solicitação", "TopRequestView") })
         {
             Tap(button);
             Assert.Equal(page, phone.Page.GetType().Name);

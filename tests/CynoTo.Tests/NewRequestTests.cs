@@ -148,6 +148,12 @@ public class NewRequestTests(ServerFixture server) : AppTest(server), IDisposabl
         Do("1");
         Assert.Equal(["https://vacina.vilamodelo.example/"], phone.Opened);
 
+        Withdraw(type);
+        Assert.Contains("Serviço não encontrado", Tap("MURO PICHADO"));
+        Do("1");
+        Assert.Empty(phone.Crashes);
+        Assert.Null(Hud);
+        Offer(type);
         Assert.Contains("<mapa:", Tap("BURACO NA VIA"));
         Do("back");
         Assert.Contains("Descreva sua solicitação", Tap("MURO PICHADO"));
@@ -163,6 +169,7 @@ public class NewRequestTests(ServerFixture server) : AppTest(server), IDisposabl
     {
         Offer(new Item { Id = 9603, Parent = 30, Type = "CONTEUDO", Description = "Cadastro único", Order = 9,
             Content = "<p>Inscreva-se <a href=\"https://cadunico.vilamodelo.example/\">no site</a>.</p>" });
+        var request = Offer(new Item { Id = 9604, Parent = 30, Type = "SOLICITACAO", Description = "Poda de árvore", Order = 9 });
         BootSignedIn();
         var screen = Tap("Todos os serviços");
         Assert.Contains("== Serviços ==", screen);
@@ -180,6 +187,9 @@ public class NewRequestTests(ServerFixture server) : AppTest(server), IDisposabl
         Do("back");
 
         Tap("Atendimento social");
+        Withdraw(request);
+        Assert.Contains("Serviço não encontrado", Tap("Poda de árvore"));
+        Do("1");
         screen = Tap("Cadastro único");
         Assert.Contains("Cadastro único", screen);
         Assert.Contains("<web: Inscreva-se no site .>", screen);
@@ -202,6 +212,13 @@ public class NewRequestTests(ServerFixture server) : AppTest(server), IDisposabl
         var protocol = int.Parse(lines[Array.IndexOf(lines, "Número do protocolo:") + 1]);
         lock (server.Data)
             Assert.Contains(server.Data.Requests, r => r.Id == protocol && r.TypeId == 4161 && r.IdUser == 1 && r.FormResult == "{\"local\":\"Rua das Flores\"}");
+
+        // A quote in the name is escaped, so the form's script still holds it.
+        phone.Preferences["User"] = phone.Preferences["User"].Replace("Maria da Silva", "Maria D'Ávila");
+        phone.Relaunch();
+        Tap("Violência contra a mulher");
+        html = ((HtmlWebViewSource)((ContentPage)phone.Page).FindByName<WebView>("webView").Source).Html;
+        Assert.Contains("nome:'Maria D\\u0027Ávila',", html);
     }
 
     [Theory]

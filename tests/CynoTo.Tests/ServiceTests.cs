@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Net;
 using CynoTo.Helpers;
 using CynoTo.Models.Address;
@@ -118,5 +119,10 @@ public class ServiceTests(ServerFixture server) : AppTest(server)
 
         var square = await Assert.ThrowsAsync<ExceptionHelper>(() => addresses.GetAddressByLatLong(new Location(-23.5500, -46.6420)));
         Assert.Equal(ErrorStrings.AddressWithoutNumber, square.ErrorMessage);
+
+        // A phone set to a comma-decimal language sends the same point.
+        CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
+        a = await addresses.GetAddressByLatLong(new Location(-23.5500, -46.6392));
+        Assert.Equal(("Avenida Brasil", "251"), (a.Address, a.Number));
     }
 }

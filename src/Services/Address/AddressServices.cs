@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Net.Http;
 using System.Net.Http.Json;
 using CynoTo.Models.Configuration;
@@ -22,7 +23,7 @@ public class AddressServices : BaseService,IAddressService
     /// </summary>
     public async Task<AddressModel> GetAddressByLatLong(Location position)
     {
-        var response = await client.GetAsync(string.Format(configuration.BaseServicesEndpoints.SearchAddressByLatLong, position.Latitude, position.Longitude));
+        var response = await client.GetAsync(string.Format(CultureInfo.InvariantCulture, configuration.BaseServicesEndpoints.SearchAddressByLatLong, position.Latitude, position.Longitude));
         if (response.IsSuccessStatusCode)
         {
             var model = JsonConvert.DeserializeObject<AddressModel>(
@@ -53,7 +54,7 @@ public class AddressServices : BaseService,IAddressService
     /// </summary>
     public async Task<AddressModel> GetByAddress(string endereco)
     {
-        var response = await client.GetAsync(string.Format(configuration.BaseServicesEndpoints.SearchAddress,endereco));
+        var response = await client.GetAsync(string.Format(configuration.BaseServicesEndpoints.SearchAddress,Uri.EscapeDataString(endereco)));
         if (response.IsSuccessStatusCode)
         {
             var model = JsonConvert.DeserializeObject<AddressModel>(
@@ -78,7 +79,7 @@ public class AddressServices : BaseService,IAddressService
     /// </summary>
     public async Task<List<AddressModel>> GetAutoComplete(string endereco)
     {
-        var response = await client.GetAsync(string.Format(configuration.BaseServicesEndpoints.AutoComplete, endereco));
+        var response = await client.GetAsync(string.Format(configuration.BaseServicesEndpoints.AutoComplete, Uri.EscapeDataString(endereco)));
 
         if (response.IsSuccessStatusCode)
         {

@@ -18,7 +18,7 @@ public class MyRequestsService : BaseService, IMyRequestsService
     /// </summary>
     public async Task<List<MyRequestsModel>> GetMyRequests(int idPessoa, int page = 1,string filter = "",int size = 10 )
     {
-        var response = await client.GetAsync(string.Format(configuration.BaseServicesEndpoints.MyRequestsList, idPessoa, page, size, filter));
+        var response = await client.GetAsync(string.Format(configuration.BaseServicesEndpoints.MyRequestsList, idPessoa, page, size, Uri.EscapeDataString(filter)));
         if (response.IsSuccessStatusCode)
         {
             return JsonConvert.DeserializeObject<List<MyRequestsModel>>(

@@ -29,7 +29,7 @@ public partial class LoginGovBrViewModel : BaseViewModel
 
     public LoginGovBrViewModel(IConnectivity connectivity, IConfiguration configuration, INavNavigationHelper navNavigation) : base(connectivity, configuration, navNavigation)
     {
-      config = Config;
+      Config = configuration;
     }
 
     [RelayCommand]

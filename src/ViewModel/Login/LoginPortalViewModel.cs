@@ -107,6 +107,7 @@ public partial class LoginPortalViewModel : BaseViewModel
             ShellNavigationHelper.GoToShellMainPage(configuration, connectivity);
 
             IsBusy = false;
+            UserDialogs.Instance.HideHud();
         }
         catch (ExceptionHelper ex)
         {

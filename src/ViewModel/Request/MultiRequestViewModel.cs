@@ -158,8 +158,9 @@ namespace CynoTo.ViewModel.Request
                         break;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await AlertHelper.DisplayAlert(AlertStrings.GeneralErrorTitle, ex.Message, AlertStrings.DisplayOkButton);
             }
             finally
             {

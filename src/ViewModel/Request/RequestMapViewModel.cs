@@ -247,10 +247,11 @@ namespace CynoTo.ViewModel.Request
                 await AlertHelper.DisplayAlert(AlertStrings.GeneralErrorTitle, ex.ErrorMessage, AlertStrings.DisplayOkButton);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
-             
+                await AlertHelper.DisplayAlert(AlertStrings.GeneralErrorTitle, ex.Message, AlertStrings.DisplayOkButton);
+
             }
             finally
             {

@@ -82,6 +82,7 @@ namespace CynoTo.ViewModel.Request
             }
             finally
             {
+                IsBusy = false;
                 UserDialogs.Instance.HideHud();
             }
             

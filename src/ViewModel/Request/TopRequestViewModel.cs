@@ -66,52 +66,60 @@ namespace CynoTo.ViewModel.Request
             }
             else // routing to request service
             {
-                // The field and the generated RequestModel property share one backing field, so
-                // the RequestModel assignments below update this same new instance.
-                requestModel = new RequestModel();
-                requestModel.RequestTypeName = SelectedItem.name;
-                requestModel.RequestTypeId = SelectedItem.id;
-                requestModel.HasDynamicForm = SelectedItem.hasDynamicForm;
-                // Expects the signed-in user saved as JSON under PreferenceStrings.User.
-                UserModel userModel = JsonConvert.DeserializeObject<UserModel>(Preferences.Get(PreferenceStrings.User, ""));
-                requestModel.IdUser = userModel.IdUser;
-                var service = new RequestFormService(appConfiguration);
-                service.AddUserHeaders();
-                var response = await service.GetAllRequestData(SelectedItem.id, 0);
-                RequestModel.IsAllowAnnonymous = response.Anonymous;
-                RequestModel.HasDynamicForm = response.HasDynamicForm;
-                RequestModel.RequestFormId = response.IdDynamicForm;
-                RequestModel.HtmlString = response.HtmlForm;
-                RequestModel.ContentString= response.Content;
-                RequestModel.HasMap = response.HasMap;
-                RequestModel.HasContent = response.HasContent;
-                RequestModel.Sigilous = response.Sigilous;
-                UserDialogs.Instance.Loading(GeneralStrings.Loading);
-                // Precedence is content page first, then map, then the base form, so an item with
-                // both HasContent and HasMap goes to the content page.
-                if (response.HasContent)
+                try
                 {
-                    await ShellNavigationHelper.GoTo("RequestServiceContentView", new Dictionary<string, object>
+                    // The field and the generated RequestModel property share one backing field, so
+                    // the RequestModel assignments below update this same new instance.
+                    requestModel = new RequestModel();
+                    requestModel.RequestTypeName = SelectedItem.name;
+                    requestModel.RequestTypeId = SelectedItem.id;
+                    requestModel.HasDynamicForm = SelectedItem.hasDynamicForm;
+                    // Expects the signed-in user saved as JSON under PreferenceStrings.User.
+                    UserModel userModel = JsonConvert.DeserializeObject<UserModel>(Preferences.Get(PreferenceStrings.User, ""));
+                    requestModel.IdUser = userModel.IdUser;
+                    var service = new RequestFormService(appConfiguration);
+                    service.AddUserHeaders();
+                    var response = await service.GetAllRequestData(SelectedItem.id, 0);
+                    RequestModel.IsAllowAnnonymous = response.Anonymous;
+                    RequestModel.HasDynamicForm = response.HasDynamicForm;
+                    RequestModel.RequestFormId = response.IdDynamicForm;
+                    RequestModel.HtmlString = response.HtmlForm;
+                    RequestModel.ContentString= response.Content;
+                    RequestModel.HasMap = response.HasMap;
+                    RequestModel.HasContent = response.HasContent;
+                    RequestModel.Sigilous = response.Sigilous;
+                    UserDialogs.Instance.Loading(GeneralStrings.Loading);
+                    // Precedence is content page first, then map, then the base form, so an item with
+                    // both HasContent and HasMap goes to the content page.
+                    if (response.HasContent)
                     {
-                        { "RequestModel", RequestModel },
-                    });
-                }
-                else if (response.HasMap)
-                {
-                    await ShellNavigationHelper.GoTo("RequestMapView", new Dictionary<string, object>
+                        await ShellNavigationHelper.GoTo("RequestServiceContentView", new Dictionary<string, object>
+                        {
+                            { "RequestModel", RequestModel },
+                        });
+                    }
+                    else if (response.HasMap)
                     {
-                        { "RequestModel", RequestModel },
-                    });
-                }
-                else
-                {
-                    await ShellNavigationHelper.GoTo("RequestBaseFormView", new Dictionary<string, object>
+                        await ShellNavigationHelper.GoTo("RequestMapView", new Dictionary<string, object>
+                        {
+                            { "RequestModel", RequestModel },
+                        });
+                    }
+                    else
                     {
-                        { "RequestModel", RequestModel },
-                    });
-                }
+                        await ShellNavigationHelper.GoTo("RequestBaseFormView", new Dictionary<string, object>
+                        {
+                            { "RequestModel", RequestModel },
+                        });
+                    }
                 
                 
+                }
+                catch (Exception ex)
+                {
+                    UserDialogs.Instance.HideHud();
+                    await AlertHelper.DisplayAlert(AlertStrings.GeneralErrorTitle, ex.Message, AlertStrings.DisplayOkButton);
+                }
             }
         }
 

@@ -84,6 +84,7 @@ public class FinishSignupViewModel : BaseViewModel
 
             ShellNavigationHelper.GoToShellMainPage(configuration, connectivity);
             IsBusy = false;
+            UserDialogs.Instance.HideHud();
         }
         catch (ExceptionHelper httpEx)
         {

@@ -61,7 +61,7 @@ public partial class RecoverPasswordViewModel : BaseViewModel
             new FieldValidator { Id = 1, IsValid = false, ErrorMenssage = ValidatorMessages.InvalidEmail }
         };
 
-        Config = config;
+        Config = configuration;
     }
 
     #region METHODS

@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Web;
 
 namespace CynoTo.ViewModels.Request
 {
@@ -82,9 +83,9 @@ namespace CynoTo.ViewModels.Request
 
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    // Values go into single-quoted literals with no escaping, so a quote inside a
-                    // name or email ends the string early.
-                    var html = $"{RequestModel.HtmlString}".Replace("{Extra}", add + $"documento:'{user.CPF}',nome:'{user.Name}',email:'{user.Email}',telefone:'{phone}',nascimento:'{birth}',anonimo:{(anonimo ? 1 : 0)},isProd:{(true ? 1 : 0)}");
+                    // Values are escaped for the single-quoted literals, so a quote inside a name or
+                    // email stays in the string; with no stored user they are empty.
+                    var html = $"{RequestModel.HtmlString}".Replace("{Extra}", add + $"documento:'{HttpUtility.JavaScriptStringEncode(user?.CPF)}',nome:'{HttpUtility.JavaScriptStringEncode(user?.Name)}',email:'{HttpUtility.JavaScriptStringEncode(user?.Email)}',telefone:'{phone}',nascimento:'{birth}',anonimo:{(anonimo ? 1 : 0)},isProd:{(true ? 1 : 0)}");
 
                     HtmlSource = new HtmlWebViewSource
                     {
