@@ -10,7 +10,7 @@ namespace CynoTo.Behaviors
     /// </summary>
     class LoginBehavior : Behavior<Entry>
     {
-        private const string digitRegex = @"^(?(\"")(\"".+?(?<!\\)\""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))(?(\[)(\[(\d{1,3}\.){3}\d{1,3}\])|(([0-9a-z][-\w]*[0-9a-z]*\.)+[a-z0-9][\-a-z0-9]{0,22}[a-z0-9]))$";
+        private const string emailRegex = @"^(?(\"")(\"".+?(?<!\\)\""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))(?(\[)(\[(\d{1,3}\.){3}\d{1,3}\])|(([0-9a-z][-\w]*[0-9a-z]*\.)+[a-z0-9][\-a-z0-9]{0,22}[a-z0-9]))$";
 
         protected override void OnAttachedTo(Entry entry)
         {
@@ -33,11 +33,11 @@ namespace CynoTo.Behaviors
                 return;
             }
 
-            var oldText = new string(newText.Where(char.IsLetter).ToArray());
+            var letters = new string(newText.Where(char.IsLetter).ToArray());
 
-            if (oldText.Length > 0)
+            if (letters.Length > 0)
             {
-                if (!Regex.IsMatch(newText, digitRegex, RegexOptions.IgnoreCase))
+                if (!Regex.IsMatch(newText, emailRegex, RegexOptions.IgnoreCase))
                 {
                     AlertHelper.DisplayAlert("Atenção", "O e-mail digitado não é válido", "OK");
                     // Refocuses so the user stays on the field until the e-mail matches.
@@ -67,9 +67,9 @@ namespace CynoTo.Behaviors
             var mask = new Dictionary<int, char>();
 
             // Any letter means e-mail: no mask, no length cap and no digit stripping below.
-            var oldText = new string(newText.Where(char.IsLetter).ToArray());
+            var letters = new string(newText.Where(char.IsLetter).ToArray());
 
-            if (newText.Length <= 14 && oldText.Length <= 0)
+            if (newText.Length <= 14 && letters.Length <= 0)
             {
                 newText = FormatHelper.GetNumbers(newText);
 
@@ -86,7 +86,7 @@ namespace CynoTo.Behaviors
                 }
 
             }
-            else if (newText.Length <= 18 && oldText.Length <= 0)
+            else if (newText.Length <= 18 && letters.Length <= 0)
             {
                 newText = FormatHelper.GetNumbers(newText);
 
@@ -102,7 +102,7 @@ namespace CynoTo.Behaviors
                     };
                 }
             }
-            else if (newText.Length > 18 && oldText.Length <= 0)
+            else if (newText.Length > 18 && letters.Length <= 0)
             {
                 // Over 18 characters of digit input the last character is removed.
                 entry.Text = newText.Remove(newText.Length - 1);

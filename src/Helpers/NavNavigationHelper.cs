@@ -15,13 +15,13 @@ namespace CynoTo.Helpers
     {
         private readonly IServiceProvider _serviceProvider;
         private readonly IConfiguration _configuration;
-        private readonly IFirebasePushNotification firebaseConfiguration;
+        private readonly IFirebasePushNotification _firebasePushNotification;
 
         public NavNavigationHelper(IServiceProvider serviceProvider, IConfiguration configuration, IFirebasePushNotification firebasePushNotification)
         {
             _serviceProvider = serviceProvider;
             _configuration = configuration;
-            firebaseConfiguration = firebasePushNotification;
+            _firebasePushNotification = firebasePushNotification;
         }
 
         public static async Task GoBack()
@@ -74,7 +74,7 @@ namespace CynoTo.Helpers
 
             if (page.GetType() == typeof(FinishSignupPageView))
             {
-                FinishSignupPageView finishSignupPageView = new FinishSignupPageView(new FinishSignupViewModel(Connectivity.Current, _configuration, firebaseConfiguration) { user = user });
+                FinishSignupPageView finishSignupPageView = new FinishSignupPageView(new FinishSignupViewModel(Connectivity.Current, _configuration, _firebasePushNotification) { user = user });
                 Microsoft.Maui.Controls.Application.Current.MainPage = new NavigationPage(finishSignupPageView);
             }
             else

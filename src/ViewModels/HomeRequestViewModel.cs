@@ -139,10 +139,10 @@ namespace CynoTo.ViewModels
                 // check is skipped through the catch.
                 await getVersion();
                 UserDialogs.Instance.HideHud();
-                string configuration = Preferences.Get(PreferenceStrings.Configuration, "");
-                if (!string.IsNullOrEmpty(configuration))
+                string storedConfiguration = Preferences.Get(PreferenceStrings.Configuration, "");
+                if (!string.IsNullOrEmpty(storedConfiguration))
                 {
-                    AppConfigurationModel response = JsonConvert.DeserializeObject<AppConfigurationModel>(configuration);
+                    AppConfigurationModel response = JsonConvert.DeserializeObject<AppConfigurationModel>(storedConfiguration);
                     string stringVersion = "";
                     // Every platform other than Android is compared against the iOS version field.
                     if (Microsoft.Maui.Devices.DeviceInfo.Platform.Equals(Microsoft.Maui.Devices.DevicePlatform.Android))
@@ -236,14 +236,14 @@ namespace CynoTo.ViewModels
         }
 
         /// <summary>
-        /// Hours 0–12 map to Morning (noon included), 13–17 to Evening, and 18–23 to Night.
+        /// Hours 0–12 map to Morning (noon included), 13–17 to Afternoon, and 18–23 to Night.
         /// </summary>
         private string verifyHour()
         {
             int hour = getHourCurrent();
             if (hour > 12 && hour <= 17)
             {
-                return HomeRequestPageStrings.Evening;
+                return HomeRequestPageStrings.Afternoon;
             }
             else if (hour >= 18)
             {

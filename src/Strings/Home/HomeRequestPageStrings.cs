@@ -6,7 +6,7 @@ namespace CynoTo.Strings.Home
     public static class HomeRequestPageStrings
     {
         public const string Morning = "Bom dia, ";
-        public const string Evening = "Boa tarde, ";
+        public const string Afternoon = "Boa tarde, ";
         public const string Night = "Boa noite, ";
     }
 }

@@ -87,10 +87,10 @@ public partial class LoginPortalViewModel : BaseViewModel
             // 11-digit CPF typed without separators matches neither pattern and is sent unchanged.
             string regexCnpj = @"(\d{2}[-.\s]?\d{3}[-.\s]?\d{3}[-.\s\/]?\d{4}[-.\s]?\d{2})";
 
-            var mathCpf = Regex.IsMatch(cpf, regexCpf);
-            var mathCnpj = Regex.IsMatch(cpf, regexCnpj);
+            var matchCpf = Regex.IsMatch(cpf, regexCpf);
+            var matchCnpj = Regex.IsMatch(cpf, regexCnpj);
 
-            if (mathCpf | mathCnpj)
+            if (matchCpf | matchCnpj)
             {
                 // Credentials are sent as Base64 of "document:password".
                 userModel = await loginService.Login($"{StringHelper.ToBase64(StringHelper.GetCpf(cpf) + ":" + password)}", tokenId);

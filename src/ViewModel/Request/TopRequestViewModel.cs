@@ -131,12 +131,12 @@ namespace CynoTo.ViewModel.Request
         {
             IsBusy = true;
             // The type list is requested per platform name, such as "Android" or "iOS".
-            string type = DeviceInfo.Current.Platform.ToString();
+            string platform = DeviceInfo.Current.Platform.ToString();
             try
             {
                 var service = new RequestTypeServices(appConfiguration);
                 service.AddUserHeaders();
-                var response = await service.GetRequestType(type);
+                var response = await service.GetRequestType(platform);
 
                 // The bound collection is replaced on the main thread. Because this call only
                 // queues that work, IsLoaded can become true before Model changes.

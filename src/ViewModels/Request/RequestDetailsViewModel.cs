@@ -104,7 +104,7 @@ namespace CynoTo.ViewModels.Request
 
             RateRequestCommand = new Command(() =>
             {
-                OpemRateRequest();
+                OpenRateRequest();
             });
         }
 
@@ -112,7 +112,7 @@ namespace CynoTo.ViewModels.Request
         /// Opening the survey is fire-and-forget: the task is not awaited, so only synchronous
         /// failures such as an empty or malformed link are swallowed here.
         /// </summary>
-        public void OpemRateRequest()
+        public void OpenRateRequest()
         {
             try
             {
