@@ -35,13 +35,11 @@ namespace CynoTo.Helpers
         {
             if (Device.RuntimePlatform.ToLower().Equals("android"))
             {
-                var rt = new string[] { "video/mp4", "audio/opus", "audio/mp3", "audio/m4a", "audio/mp4", "audio/ogg", "audio/*", "application/msword", "application/pdf" };
-                return rt;
+                return new string[] { "video/mp4", "audio/opus", "audio/mp3", "audio/m4a", "audio/mp4", "audio/ogg", "audio/*", "application/msword", "application/pdf" };
             }
             else
             {
-                var rt = new string[] { "public.image", "public.audio", "public.movie", "public.video" };
-                return rt;
+                return new string[] { "public.image", "public.audio", "public.movie", "public.video" };
             }
         }
     }

@@ -54,31 +54,23 @@ namespace CynoTo.Helpers
         /// </summary>
         public static ImageSource GetImageSourceFromResource(string imageName)
         {
-            ImageSource imageSource = ImageSource.FromResource(imageName, typeof(ResourceHelper).Assembly);
-
-            return imageSource;  
+            return ImageSource.FromResource(imageName, typeof(ResourceHelper).Assembly);
         }
 
         public static ImageSource GetImageSource(string imageName)
         {
-            ImageSource Source = ImageSource.FromResource(imageName, typeof(ResourceHelper).Assembly);
-
-            return Source;
+            return ImageSource.FromResource(imageName, typeof(ResourceHelper).Assembly);
         }
 
         public static ImageSource GetImageSourceFromFile(string imageName)
         {
-            ImageSource Source = ImageSource.FromFile(imageName);
-
-            return Source;
+            return ImageSource.FromFile(imageName);
         }
 
         public static ImageSource GetImageSourceFromUri(string urlImage)
         {
             // Throws if the string is not a valid absolute URI, e.g. a relative path.
-            ImageSource imageSource = ImageSource.FromUri(new Uri(urlImage));
-
-            return imageSource;
+            return ImageSource.FromUri(new Uri(urlImage));
         }
 
         /// <summary>
@@ -89,7 +81,7 @@ namespace CynoTo.Helpers
         {
             ImageSource imageSource = ImageSource.FromResource($"CynoTo.Resources.Images.{imageName}", typeof(ResourceHelper).Assembly);
 
-            Image image = new Image
+            return new Image
             {
                 Source = imageSource,
                 WidthRequest = 15,
@@ -97,8 +89,6 @@ namespace CynoTo.Helpers
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
             };
-
-            return image;
         }
     }
 }

@@ -26,9 +26,7 @@ namespace CynoTo.Helpers
         public static string ToBase64(string item)
         {
             var plainTextBytes = System.Text.Encoding.UTF8.GetBytes(item);
-            var base64 = System.Convert.ToBase64String(plainTextBytes);
-
-            return base64;
+            return System.Convert.ToBase64String(plainTextBytes);
         }
     }
 }

@@ -18,8 +18,7 @@ public class RequestCancelService : BaseService
     /// </summary>
     public async Task<List<RequestCancelReasonModel>> GetReasons()
     {
-        var endpoint = configuration.BaseServicesEndpoints.RequestCancelReasons;
-        var response = await client.GetAsync(endpoint);
+        var response = await client.GetAsync(configuration.BaseServicesEndpoints.RequestCancelReasons);
 
         if (response.IsSuccessStatusCode)
         {

@@ -266,9 +266,8 @@ namespace CynoTo.ViewModel.Request
             var result = await view.ShowPopupAsync(popup);
             // Only an explicit true result continues to the form. A dismissal or false leaves the
             // user on the map.
-            if (result is bool)
+            if (result is bool confirmation)
             {
-                var confirmation = (bool)result;
                 if (confirmation)
                 {
                     RequestModel.Address = Model;
@@ -288,9 +287,9 @@ namespace CynoTo.ViewModel.Request
         {
             var popup = new AddressDataComplete(model);
             var result = await view.ShowPopupAsync(popup);
-            if(result != null && result is AddressModel)
+            if(result is AddressModel completed)
             {
-                if (LocationHelper.ValidateAddress(result as AddressModel))
+                if (LocationHelper.ValidateAddress(completed))
                 {
                    
                     RequestModel.Address = Model;

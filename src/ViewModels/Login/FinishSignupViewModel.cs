@@ -74,9 +74,7 @@ public class FinishSignupViewModel : BaseViewModel
             var loginService = new LoginService(appConfiguration);
             UserDialogs.Instance.Loading(GeneralStrings.Loading);
             // Credentials go as Base64 of "cpf:password", with the CPF first normalized by GetCpf.
-            var result = await loginService.Login(StringHelper.ToBase64(StringHelper.GetCpf(user.CPF) + ":" + user.Password), deviceToken);
-
-            user = result;
+            user = await loginService.Login(StringHelper.ToBase64(StringHelper.GetCpf(user.CPF) + ":" + user.Password), deviceToken);
 
             // The server's user replaces the local one and is persisted as JSON, so later launches
             // read the returned profile.

@@ -131,8 +131,7 @@ namespace CynoTo.ViewModels.Request
                 RequestDetailsService _service = new RequestDetailsService(appConfiguration);
                 _service.AddUserHeaders();
                 // A null user is sent as id 0, so anonymous viewers still get the request details.
-                RequestDetailsModel det = await _service.GetRequestDetails(IdRequest, user != null ? user.IdUser : 0);
-                RequestDetailsModel = det;
+                RequestDetailsModel = await _service.GetRequestDetails(IdRequest, user != null ? user.IdUser : 0);
                 // Only steps 1 to 4 have breadcrumb images; any other value leaves Bread at its
                 // previous image or null.
                 switch (requestDetailsModel.steps)
@@ -190,15 +189,13 @@ namespace CynoTo.ViewModels.Request
                 }
                 
             }
-            catch (ExceptionHelper ex)
+            catch (ExceptionHelper)
             {
-                _ = ex;
                 await AlertHelper.DisplayAlert(AlertStrings.GeneralErrorTitle, ErrorStrings.RequestDetailError, AlertStrings.DisplayOkButton);
                 await ShellNavigationHelper.GoBack();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _ = ex;
                 await AlertHelper.DisplayAlert(AlertStrings.GeneralErrorTitle, ErrorStrings.GeneralServiceError, AlertStrings.DisplayOkButton);
                 await ShellNavigationHelper.GoBack();
             }

@@ -64,10 +64,8 @@ namespace CynoTo.ViewModels.Request
                 RequestModel.HtmlString ??= (await new RequestFormService(appConfiguration).GetRequestDynamicForm(RequestModel.RequestTypeId, "", true)).HtmlForm;
 
 
-                var anonimo = false;
-
                 // A request with IdUser 0 or less is flagged anonymous (1) to the form.
-                anonimo = RequestModel.IdUser > 0 ? false : true;
+                var anonimo = RequestModel.IdUser > 0 ? false : true;
 
                 // Area code and number are joined without a separator, e.g. "11" and "912345678"
                 // give "11912345678"; with no phone the result is empty.
@@ -85,7 +83,7 @@ namespace CynoTo.ViewModels.Request
                 {
                     // Values are escaped for the single-quoted literals, so a quote inside a name or
                     // email stays in the string; with no stored user they are empty.
-                    var html = $"{RequestModel.HtmlString}".Replace("{Extra}", add + $"documento:'{HttpUtility.JavaScriptStringEncode(user?.CPF)}',nome:'{HttpUtility.JavaScriptStringEncode(user?.Name)}',email:'{HttpUtility.JavaScriptStringEncode(user?.Email)}',telefone:'{phone}',nascimento:'{birth}',anonimo:{(anonimo ? 1 : 0)},isProd:{(true ? 1 : 0)}");
+                    var html = $"{RequestModel.HtmlString}".Replace("{Extra}", add + $"documento:'{HttpUtility.JavaScriptStringEncode(user?.CPF)}',nome:'{HttpUtility.JavaScriptStringEncode(user?.Name)}',email:'{HttpUtility.JavaScriptStringEncode(user?.Email)}',telefone:'{phone}',nascimento:'{birth}',anonimo:{(anonimo ? 1 : 0)},isProd:1");
 
                     HtmlSource = new HtmlWebViewSource
                     {
