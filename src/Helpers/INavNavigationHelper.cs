@@ -11,7 +11,7 @@ namespace CynoTo.Helpers
         Task PushAsync<TPage>(UserModel user = null) where TPage : Page;
 
         /// <summary>
-        /// Presumably replaces the root rather than pushing, by analogy with ShellNavigationHelper.
+        /// Replaces the main page with the page in a new navigation page, rather than pushing it.
         /// </summary>
         Task NewMainPageAsync<TPage>(UserModel user) where TPage : Page;
     }
